@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Microsoft.Win32;
+using Xunit;
+
+// The classes under test keep static state, so the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BuildMaster.Tests
+{
+	/// <summary>
+	/// Temporary folders, the settings file and registry values for the tests, the events that
+	/// the managers send, and the one SourceSafe database that SourceSafeMgr keeps open.
+	/// </summary>
+	static class TestSupport
+	{
+		public static readonly List<string> Events = new List<string>();
+		private static string m_strDatabase = null;
+
+		static TestSupport()
+		{
+			Event.Notify += (id, msg) => Events.Add(id + ": " + msg);
+			Event.Exception += (id, msg) => Events.Add("ERROR " + id + ": " + msg);
+		}
+
+		/// <summary>
+		/// A new empty folder, returned with its trailing separator as the settings expect.
+		/// </summary>
+		public static string NewFolder()
+		{
+			string strPath = Path.Combine(Path.GetTempPath(), "bmtest_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(strPath);
+			return strPath + "/";
+		}
+
+		public static void WriteFile(string strPath, string strText)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(strPath));
+			File.WriteAllText(strPath, strText);
+		}
+
+		/// <summary>
+		/// $/Product holds product.sln and the projects WebMail (with the subproject Sub) and Core.
+		/// </summary>
+		public static string Database
+		{
+			get
+			{
+				if (m_strDatabase == null)
+				{
+					string strDB = NewFolder();
+					WriteFile(strDB + "srcsafe.ini", "");
+					WriteFile(strDB + "data/Product/product.sln", "solution");
+					WriteFile(strDB + "data/Product/WebMail/a.cs", "class A {}");
+					WriteFile(strDB + "data/Product/WebMail/Sub/b.cs", "class B {}");
+					WriteFile(strDB + "data/Product/Core/c.cs", "class C {}");
+					m_strDatabase = strDB;
+				}
+				return m_strDatabase;
+			}
+		}
+
+		/// <summary>
+		/// Points SourceSafeMgr at the shared database and, like the main window, at $/Product.
+		/// </summary>
+		public static string UseDatabase()
+		{
+			string strLocal = NewFolder();
+			SourceSafeMgr.SSDBPath = Database + "srcsafe.ini";
+			SourceSafeMgr.LocalPath = strLocal;
+			SourceSafeMgr.SSProjectPath = "$/Product";
+			SourceSafeMgr.FakeMode = false;
+			return strLocal;
+		}
+
+		public static string FileEntry(string strProject, string strName, int nOrder, string strRemote)
+		{
+			return "<File project=\"" + strProject + "\" enabled=\"false\" name=\"" + strName + "\" uniqueName=\""
+				+ strProject + "\\" + strProject + ".csproj\" buildOrder=\"" + nOrder + "\" iFolderSource=\"\" iFolderRemote=\"" + strRemote + "\" />";
+		}
+
+		/// <summary>
+		/// Writes BuildMaster.xml next to the test assembly, where BuildConfigMgr reads it: version
+		/// 1.2.3.4 with the given File entries, and the given InstallShield and Email nodes.
+		/// </summary>
+		public static string WriteSettings(string strFiles, string strRest)
+		{
+			string strPath = AppDomain.CurrentDomain.BaseDirectory + "BuildMaster.xml";
+			File.WriteAllText(strPath, "<BuildMaster><Components verMajor=\"1\" verMinor=\"2\" verRevision=\"3\" verBuildNumber=\"4\""
+				+ " currentConfig=\"Release\" useBuildMasterBuildOrder=\"false\">" + strFiles + "</Components>" + strRest + "</BuildMaster>");
+			return strPath;
+		}
+
+		public static string WriteSettings(string strFiles)
+		{
+			return WriteSettings(strFiles, "<InstallShield setupFilesSSPath=\"\" setupFilesRootFolder=\"\" />"
+				+ "<Email SMTPServer=\"\"><Product name=\"BuildMaster\" buildType=\"BETA\" /><Impersonate userID=\"\" /></Email>");
+		}
+
+		public static void SetRegistry(string strKey, string strName, string strValue)
+		{
+			RegistryKey rKey = Registry.CurrentUser.CreateSubKey(@"Software\BuildMaster\" + strKey);
+			rKey.SetValue(strName, strValue);
+			rKey.Close();
+		}
+	}
+}
