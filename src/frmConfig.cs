@@ -698,6 +698,7 @@ namespace BuildMaster
             this.m_comboBuildType.Name = "m_comboBuildType";
             this.m_comboBuildType.Size = new System.Drawing.Size(112, 21);
             this.m_comboBuildType.TabIndex = 26;
+            this.m_comboBuildType.SelectedIndexChanged += new System.EventHandler(this.OnBuildTypeChanged);
             // 
             // tabVisualStudio
             // 

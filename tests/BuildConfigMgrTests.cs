@@ -3,6 +3,7 @@ using Xunit;
 
 namespace BuildMaster.Tests
 {
+	[Collection("BuildMaster")]
 	public class BuildConfigMgrTests
 	{
 		private const string InstallAndEmail =

@@ -3,6 +3,7 @@ using Xunit;
 
 namespace BuildMaster.Tests
 {
+	[Collection("BuildMaster")]
 	public class SourceSafeMgrTests
 	{
 		private static void LoadProjects(params string[] astrProjects)

@@ -9,6 +9,49 @@ using Xunit;
 
 namespace BuildMaster.Tests
 {
+	[CollectionDefinition("BuildMaster")]
+	public class BuildMasterCollection : ICollectionFixture<SavedRegistry>
+	{
+	}
+
+	/// <summary>
+	/// Keeps the user's BuildMaster registry values while the tests write their own, and puts
+	/// them back when the tests end.
+	/// </summary>
+	public class SavedRegistry : IDisposable
+	{
+		private static readonly string[] m_astrKeys = { "SourceSafe", "VisualStudio", "Build", "InstallShield" };
+		private readonly Dictionary<string, Dictionary<string, object>> m_Saved = new Dictionary<string, Dictionary<string, object>>();
+
+		public SavedRegistry()
+		{
+			foreach (string strKey in m_astrKeys)
+			{
+				RegistryKey rKey = Registry.CurrentUser.OpenSubKey(@"Software\BuildMaster\" + strKey);
+				if (rKey == null)
+					continue;
+				m_Saved[strKey] = new Dictionary<string, object>();
+				foreach (string strName in rKey.GetValueNames())
+					m_Saved[strKey][strName] = rKey.GetValue(strName);
+				rKey.Close();
+			}
+		}
+
+		public void Dispose()
+		{
+			foreach (string strKey in m_astrKeys)
+			{
+				Registry.CurrentUser.DeleteSubKeyTree(@"Software\BuildMaster\" + strKey, false);
+				if (!m_Saved.ContainsKey(strKey))
+					continue;
+				RegistryKey rKey = Registry.CurrentUser.CreateSubKey(@"Software\BuildMaster\" + strKey);
+				foreach (KeyValuePair<string, object> value in m_Saved[strKey])
+					rKey.SetValue(value.Key, value.Value);
+				rKey.Close();
+			}
+		}
+	}
+
 	/// <summary>
 	/// Temporary folders, the settings file and registry values for the tests, the events that
 	/// the managers send, and the one SourceSafe database that SourceSafeMgr keeps open.

@@ -59,7 +59,7 @@ namespace SourceSafe6Lib
 
 		public string Name
 		{
-			get { return m_strSpec.Substring(m_strSpec.LastIndexOf('/') + 1); }
+			get { return m_strSpec.Equals("$/") ? m_strSpec : m_strSpec.Substring(m_strSpec.LastIndexOf('/') + 1); }
 		}
 
 		private string CheckoutMark
