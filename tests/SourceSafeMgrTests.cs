@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Xunit;
 
@@ -83,6 +84,22 @@ namespace BuildMaster.Tests
 			SourceSafeMgr.CheckIn(ref vssItem, strLocal, "not out");
 			Assert.Contains("Check In " + strLocal, SourceSafeMgr.LastError);
 			Assert.Contains("not checked out", SourceSafeMgr.LastError);
+		}
+
+		[Fact]
+		public void GetLatest2HasSSGetEachProjectIntoTheCurrentFolder()
+		{
+			string strCurrent = TestSupport.UseDatabase();
+			LoadProjects("WebMail");
+			Environment.SetEnvironmentVariable("SSDIR", TestSupport.Database);
+			Environment.CurrentDirectory = strCurrent;
+			TestSupport.Events.Clear();
+
+			SourceSafeMgr.GetLatest2();
+
+			Assert.True(File.Exists(strCurrent + "a.cs"));
+			Assert.True(File.Exists(strCurrent + "Sub/b.cs"));
+			Assert.Equal(new string[] { "SourceSafeGet: SS Getting Latest For Project WebMail", "SourceSafeGet: Done" }, TestSupport.Events);
 		}
 	}
 }

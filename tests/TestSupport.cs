@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Microsoft.Win32;
 using Xunit;
 
@@ -10,21 +11,27 @@ using Xunit;
 namespace BuildMaster.Tests
 {
 	[CollectionDefinition("BuildMaster")]
-	public class BuildMasterCollection : ICollectionFixture<SavedRegistry>
+	public class BuildMasterCollection : ICollectionFixture<TestEnvironment>
 	{
 	}
 
 	/// <summary>
-	/// Keeps the user's BuildMaster registry values while the tests write their own, and puts
-	/// them back when the tests end.
+	/// Set up before the first test: the program's folder as the code expects it, and the user's
+	/// BuildMaster registry values kept while the tests write their own, put back at the end.
 	/// </summary>
-	public class SavedRegistry : IDisposable
+	public class TestEnvironment : IDisposable
 	{
 		private static readonly string[] m_astrKeys = { "SourceSafe", "VisualStudio", "Build", "InstallShield" };
 		private readonly Dictionary<string, Dictionary<string, object>> m_Saved = new Dictionary<string, Dictionary<string, object>>();
 
-		public SavedRegistry()
+		public TestEnvironment()
 		{
+			// The program's folder ends with a separator, and the code appends file names to it
+			// (BuildMaster.xml, StampVer.exe, SS.EXE). The test host's lacks it, so it is added.
+			AppDomainSetup setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy",
+				BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
+			if (!setup.ApplicationBase.EndsWith("/"))
+				setup.ApplicationBase += "/";
 			foreach (string strKey in m_astrKeys)
 			{
 				RegistryKey rKey = Registry.CurrentUser.OpenSubKey(@"Software\BuildMaster\" + strKey);
