@@ -182,6 +182,8 @@ namespace BuildMaster
 			{
 				nCount = Directory.GetFiles(strDirPath).Length;
 				nCount += Directory.GetDirectories(strDirPath).Length;
+				// Each level adds only its own items; the nested ones are added by their calls.
+				g_nTotalItems += nCount;
 				string[] strDirs = FileUtility.GetSubDirs(strDirPath, true);
 				foreach(string strDir in strDirs)
 				{
@@ -189,7 +191,6 @@ namespace BuildMaster
 				}
 			}
 
-			g_nTotalItems += nCount;
 			return nCount;
 		}
 

@@ -739,7 +739,7 @@ namespace BuildMaster
             // m_OFD
             // 
             this.m_OFD.DefaultExt = "sln";
-            this.m_OFD.Filter = @"""INI Files (*.ini)|*.ini|Solutions (*.sln)|*.sln|All files (*.*)|*.*""";
+            this.m_OFD.Filter = "INI Files (*.ini)|*.ini|Solutions (*.sln)|*.sln|All files (*.*)|*.*";
             // 
             // frmConfig
             // 

@@ -54,6 +54,8 @@ namespace BuildMaster.Tests
 				RegistryKey rKey = Registry.CurrentUser.CreateSubKey(@"Software\BuildMaster\" + strKey);
 				foreach (KeyValuePair<string, object> value in m_Saved[strKey])
 					rKey.SetValue(value.Key, value.Value);
+				// Mono writes its registry to disk later; the test host may end before that.
+				rKey.Flush();
 				rKey.Close();
 			}
 		}
