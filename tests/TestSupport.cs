@@ -5,11 +5,12 @@ using System.Reflection;
 using Microsoft.Win32;
 using Xunit;
 
-// The classes under test keep static state, so the tests run one after another.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace BuildMaster.Tests
 {
+	/// <summary>
+	/// Every test class joins this one collection: the classes under test keep static state, so
+	/// the tests run one after another.
+	/// </summary>
 	[CollectionDefinition("BuildMaster")]
 	public class BuildMasterCollection : ICollectionFixture<TestEnvironment>
 	{
