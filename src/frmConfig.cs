@@ -1075,10 +1075,14 @@ namespace BuildMaster
         }
 
         /// <summary>
-        /// Settings are saved on every close, including a close that changes nothing.
+        /// Settings are saved on every close, including a close that changes nothing. The typed
+        /// user and project and the chosen configuration are handed back first.
         /// </summary>
         private void OnClose(object sender, System.EventArgs e)
         {
+            m_buildConfigMgr.SSUserID = this.m_txtSSUserID.Text;
+            m_buildConfigMgr.SSProject = this.m_txtSSProject.Text;
+            m_buildConfigMgr.VSConfig = this.m_comboVSConfig.Text;
             m_buildConfigMgr.Save();
         }
 

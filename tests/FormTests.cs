@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
+using Microsoft.Win32;
 using Xunit;
 
 namespace BuildMaster.Tests
@@ -126,8 +127,17 @@ namespace BuildMaster.Tests
 			ComboBox comboBuildType = Control<ComboBox>(dlg, "m_comboBuildType");
 			comboBuildType.SelectedIndex = comboBuildType.FindString("RELEASE");
 			Control<ListView>(dlg, "lvVSProjects").Items[1].Checked = true;
+			Control<TextBox>(dlg, "m_txtSSUserID").Text = "tester";
+			Control<TextBox>(dlg, "m_txtSSProject").Text = "$/Product/WebMail";
+			ComboBox comboVSConfig = Control<ComboBox>(dlg, "m_comboVSConfig");
+			comboVSConfig.SelectedIndex = comboVSConfig.FindString("Debug");
 			dlg.Close();
 
+			RegistryKey rKey = Registry.CurrentUser.OpenSubKey(@"Software\BuildMaster\SourceSafe");
+			Assert.Equal("tester", rKey.GetValue("UserID"));
+			Assert.Equal("$/Product/WebMail", rKey.GetValue("Project"));
+			rKey.Close();
+			Assert.Equal("Debug", Attribute(strSettings, "Components", "currentConfig"));
 			Assert.Equal("RELEASE", Attribute(strSettings, "Email/Product", "buildType"));
 			Assert.Equal("true", Attribute(strSettings, "Components/File[@project='Core']", "enabled"));
 			Assert.Equal("false", Attribute(strSettings, "Components/File[@project='WebMail']", "enabled"));
