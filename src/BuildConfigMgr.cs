@@ -558,8 +558,7 @@ namespace BuildMaster
 		}
 
 		/// <summary>
-		/// Returns the last entry when no alias matches, not null, and null only for an empty list;
-		/// callers cannot tell a miss from a match.
+		/// Returns null when no alias matches.
 		/// </summary>
 		private EmailRecipient GetEmailRecipient(string strAlias)
 		{
@@ -569,14 +568,14 @@ namespace BuildMaster
 				recipient = (EmailRecipient)m_aryRecipients[i];
 				if (recipient.Alias.Equals(strAlias))
 				{
-					break;
+					return recipient;
 				}
 			}
-			return recipient;
+			return null;
 		}
 
 		/// <summary>
-		/// Same lookup rule as the recipient search: no match yields the last file.
+		/// Same lookup rule as the recipient search: no match yields null.
 		/// </summary>
 		private VSFile GetVSFile(string strProject)
 		{
@@ -586,10 +585,10 @@ namespace BuildMaster
 				vsFile = (VSFile)m_aryVSFiles[i];
 				if (vsFile.Project.Equals(strProject))
 				{
-					break;
+					return vsFile;
 				}
 			}
-			return vsFile;
+			return null;
 		}
 
 		private ISFile GetInstallFile(string strDescription)
@@ -600,10 +599,10 @@ namespace BuildMaster
 				isFile = (ISFile)m_aryISFiles[i];
 				if (isFile.Description.Equals(strDescription))
 				{
-					break;
+					return isFile;
 				}
 			}
-			return isFile;
+			return null;
 		}
 
 		/// <summary>

@@ -13,9 +13,11 @@ namespace BuildMaster
 		/// </summary>
 		public static int Launch(string strEXEPath, string strArguments)
 		{
-			Process proc = Process.Start(strEXEPath, strArguments);
-			proc.WaitForExit();
-			return proc.ExitCode;
+			using (Process proc = Process.Start(strEXEPath, strArguments))
+			{
+				proc.WaitForExit();
+				return proc.ExitCode;
+			}
 		}
 	}
 }

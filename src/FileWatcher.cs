@@ -43,7 +43,8 @@ namespace BuildMaster
 				strWriter.WriteLine(strLogMessage);
 				strWriter.Close();
 				
-				FileChanged(strAction, args.Name);
+				if(FileChanged != null)
+					FileChanged(strAction, args.Name);
 			}
 		}
 
@@ -58,7 +59,8 @@ namespace BuildMaster
 			strWriter.WriteLine(strLogMessage);
 			strWriter.Close();
 
-			FileRenamed(strAction, args.OldName, args.Name);
+			if(FileRenamed != null)
+				FileRenamed(strAction, args.OldName, args.Name);
 		}
 
 		void WatchFiles()
@@ -116,6 +118,7 @@ namespace BuildMaster
 				m_Watcher.Created -= new FileSystemEventHandler(FunctionFileChanged);
 				m_Watcher.Deleted -= new FileSystemEventHandler(FunctionFileChanged);
 				m_Watcher.Renamed -= new RenamedEventHandler(FunctionFileRenamed);
+				m_Watcher.EnableRaisingEvents = false;
 
 				m_bWatching = false;
 			}

@@ -358,13 +358,15 @@ namespace BuildMaster
 		
 		static private void OpenSSDatabase(string a_strEvent)
 		{
-			// Opens only once. The event name picks the channel for the "Opened" message, and any
-			// name other than "GET_LATEST" or "LABEL" opens without logging.
+			// Opens only once; a failed open is tried again on the next call. The event name picks
+			// the channel for the "Opened" message, and any name other than "GET_LATEST" or "LABEL"
+			// opens without logging.
 			if (m_vssDB == null)
 			{
 				// Connect to VSS database.
-				m_vssDB = new SourceSafe6Lib.VSSDatabaseClass();
-				m_vssDB.Open(m_strSSDBPath, m_strUserName, m_strUserPassword);
+				SourceSafe6Lib.VSSDatabase vssDB = new SourceSafe6Lib.VSSDatabaseClass();
+				vssDB.Open(m_strSSDBPath, m_strUserName, m_strUserPassword);
+				m_vssDB = vssDB;
 				string strEvent = "Opened " + m_strSSDBPath + " database";
 				if (a_strEvent.Equals("GET_LATEST"))
 					Event.Send(Event.ID.SourceSafeGet, strEvent);
@@ -387,8 +389,9 @@ namespace BuildMaster
 				// Connect to VSS database.
 				if (m_vssDB == null)
 				{
-					m_vssDB = new SourceSafe6Lib.VSSDatabaseClass();
-					m_vssDB.Open(m_strSSDBPath, m_strUserName, m_strUserPassword);
+					SourceSafe6Lib.VSSDatabase vssDB = new SourceSafe6Lib.VSSDatabaseClass();
+					vssDB.Open(m_strSSDBPath, m_strUserName, m_strUserPassword);
+					m_vssDB = vssDB;
 				}
 
 				// Open specified VS Item
@@ -426,8 +429,9 @@ namespace BuildMaster
 					// Connect to VSS database.
 					if (m_vssDB == null)
 					{
-						m_vssDB = new SourceSafe6Lib.VSSDatabaseClass();
-						m_vssDB.Open(m_strSSDBPath, m_strUserName, m_strUserPassword);
+						SourceSafe6Lib.VSSDatabase vssDB = new SourceSafe6Lib.VSSDatabaseClass();
+						vssDB.Open(m_strSSDBPath, m_strUserName, m_strUserPassword);
+						m_vssDB = vssDB;
 					}
 
 					// Flags for the checkin.
@@ -462,8 +466,9 @@ namespace BuildMaster
 					// Connect to VSS database.
 					if (m_vssDB == null)
 					{
-						m_vssDB = new SourceSafe6Lib.VSSDatabaseClass();
-						m_vssDB.Open(m_strSSDBPath, m_strUserName, m_strUserPassword);
+						SourceSafe6Lib.VSSDatabase vssDB = new SourceSafe6Lib.VSSDatabaseClass();
+						vssDB.Open(m_strSSDBPath, m_strUserName, m_strUserPassword);
+						m_vssDB = vssDB;
 					}
 
 					// Flags for the undo checkout.

@@ -278,9 +278,12 @@ namespace BuildMaster
 			for( int i=0; i<buildConfigMgr.m_aryVSFiles.Count; i++ )
 			{
 				// GetVSFile is called with 1-based positions, 1 to Count, while the loop index
-				// runs from 0.
+				// runs from 0. Only the enabled projects are built.
 				pVSFile = buildConfigMgr.GetVSFile(i+1);
-				aryProjects.Add(pVSFile.UniqueName);
+				if( pVSFile.Enabled )
+				{
+					aryProjects.Add(pVSFile.UniqueName);
+				}
 			}
 		}
 

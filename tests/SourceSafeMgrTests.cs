@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 namespace BuildMaster.Tests
@@ -43,6 +44,23 @@ namespace BuildMaster.Tests
 
 			Assert.Contains(TestSupport.Events, e => e.StartsWith("ERROR SourceSafeGet: System.Runtime.InteropServices.COMException @") && e.Contains("$/Product/Missing"));
 			Assert.DoesNotContain("SourceSafeGet: Done", TestSupport.Events);
+		}
+
+		[Fact]
+		public void AFailedOpenIsTriedAgainByTheNextGetLatest()
+		{
+			string strLocal = TestSupport.UseDatabase();
+			LoadProjects("Core");
+			typeof(SourceSafeMgr).GetField("m_vssDB", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			SourceSafeMgr.SSDBPath = TestSupport.Database + "missing.ini";
+			SourceSafeMgr.GetLatest();
+			SourceSafeMgr.SSDBPath = TestSupport.Database + "srcsafe.ini";
+			TestSupport.Events.Clear();
+
+			SourceSafeMgr.GetLatest();
+
+			Assert.True(File.Exists(strLocal + "Core/c.cs"));
+			Assert.Equal("SourceSafeGet: Done", TestSupport.Events[TestSupport.Events.Count - 1]);
 		}
 
 		[Fact]
