@@ -387,12 +387,7 @@ namespace BuildMaster
 			try
 			{
 				// Connect to VSS database.
-				if (m_vssDB == null)
-				{
-					SourceSafe6Lib.VSSDatabase vssDB = new SourceSafe6Lib.VSSDatabaseClass();
-					vssDB.Open(m_strSSDBPath, m_strUserName, m_strUserPassword);
-					m_vssDB = vssDB;
-				}
+				OpenSSDatabase("CHECKOUT");
 
 				// Open specified VS Item
 				vssItem = m_vssDB.get_VSSItem(a_strItemPath, false);
@@ -427,12 +422,7 @@ namespace BuildMaster
 				if (vssItem != null)
 				{
 					// Connect to VSS database.
-					if (m_vssDB == null)
-					{
-						SourceSafe6Lib.VSSDatabase vssDB = new SourceSafe6Lib.VSSDatabaseClass();
-						vssDB.Open(m_strSSDBPath, m_strUserName, m_strUserPassword);
-						m_vssDB = vssDB;
-					}
+					OpenSSDatabase("CHECKIN");
 
 					// Flags for the checkin.
 					nFlags = 137;
@@ -464,12 +454,7 @@ namespace BuildMaster
 				if (vssItem != null)
 				{
 					// Connect to VSS database.
-					if (m_vssDB == null)
-					{
-						SourceSafe6Lib.VSSDatabase vssDB = new SourceSafe6Lib.VSSDatabaseClass();
-						vssDB.Open(m_strSSDBPath, m_strUserName, m_strUserPassword);
-						m_vssDB = vssDB;
-					}
+					OpenSSDatabase("UNDO_CHECKOUT");
 
 					// Flags for the undo checkout.
 					nFlags = 137;
