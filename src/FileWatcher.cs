@@ -26,7 +26,7 @@ namespace BuildMaster
 			m_Watcher = new FileSystemWatcher();
 		}
 
-		private void FunctionFileChanged(object sender, FileSystemEventArgs args)
+		private void OnFileChanged(object sender, FileSystemEventArgs args)
 		{
 			string strAction = args.ChangeType.ToString();
 			string strLogMessage = strAction + " " + args.FullPath;
@@ -48,7 +48,7 @@ namespace BuildMaster
 			}
 		}
 
-		private void FunctionFileRenamed(object sender, RenamedEventArgs args)
+		private void OnFileRenamed(object sender, RenamedEventArgs args)
 		{
 			string strAction = args.ChangeType.ToString();
 			string strLogMessage = strAction + " " + args.OldFullPath + " -->>> " + args.Name;
@@ -79,10 +79,10 @@ namespace BuildMaster
 
 			// Call Stop before starting again. A second Start adds the handlers twice, so each
 			// change would be logged twice.
-			m_Watcher.Changed += new FileSystemEventHandler(FunctionFileChanged);
-			m_Watcher.Created += new FileSystemEventHandler(FunctionFileChanged);
-			m_Watcher.Deleted += new FileSystemEventHandler(FunctionFileChanged);
-			m_Watcher.Renamed += new RenamedEventHandler(FunctionFileRenamed);
+			m_Watcher.Changed += new FileSystemEventHandler(OnFileChanged);
+			m_Watcher.Created += new FileSystemEventHandler(OnFileChanged);
+			m_Watcher.Deleted += new FileSystemEventHandler(OnFileChanged);
+			m_Watcher.Renamed += new RenamedEventHandler(OnFileRenamed);
 
 			m_bWatching = true;
 		}
@@ -114,10 +114,10 @@ namespace BuildMaster
 			{
 				// Removing a new delegate works because delegates compare equal by target and
 				// method.
-				m_Watcher.Changed -= new FileSystemEventHandler(FunctionFileChanged);
-				m_Watcher.Created -= new FileSystemEventHandler(FunctionFileChanged);
-				m_Watcher.Deleted -= new FileSystemEventHandler(FunctionFileChanged);
-				m_Watcher.Renamed -= new RenamedEventHandler(FunctionFileRenamed);
+				m_Watcher.Changed -= new FileSystemEventHandler(OnFileChanged);
+				m_Watcher.Created -= new FileSystemEventHandler(OnFileChanged);
+				m_Watcher.Deleted -= new FileSystemEventHandler(OnFileChanged);
+				m_Watcher.Renamed -= new RenamedEventHandler(OnFileRenamed);
 				m_Watcher.EnableRaisingEvents = false;
 
 				m_bWatching = false;

@@ -169,17 +169,17 @@ namespace BuildMaster
 				}
 
 				string		strBuild = "";
-				string		strType = "";
+				string		strProject = "";
 				for( int i=0; i<nCount; i++ )
 				{
-					strType = aryBuildOrder[i].ToString();
+					strProject = aryBuildOrder[i].ToString();
 					// This takes the text before the first backslash of the unique name, used as a
 					// display label. For example, "Core\Core.csproj" gives "Core". A name without
 					// a backslash, or one starting with one, is left whole.
-					int nIndex = strType.IndexOf("\\");
+					int nIndex = strProject.IndexOf("\\");
 					if( nIndex > 0 )
 					{
-						strType = strType.Substring(0, nIndex);
+						strProject = strProject.Substring(0, nIndex);
 					}
 					
 					// Exactly one of these three branches builds when at least one flag is set.
@@ -188,7 +188,7 @@ namespace BuildMaster
 					if( m_bBuildDebug && !m_bBuildRelease )
 					{
 						strBuild = "Debug";
-						strMsg = "Building " + strType + " " + strBuild; 
+						strMsg = "Building " + strProject + " " + strBuild; 
 						Event.Send(Event.ID.VisualStudio, strMsg);
 						if( !m_bIsFakeModeOn )
 						{
@@ -198,7 +198,7 @@ namespace BuildMaster
 					else if( m_bBuildRelease && !m_bBuildDebug )
 					{
 						strBuild = "Release";
-						strMsg = "Building " + strType + " " + strBuild; 
+						strMsg = "Building " + strProject + " " + strBuild; 
 						Event.Send(Event.ID.VisualStudio, strMsg);
 						if( !m_bIsFakeModeOn )
 						{
@@ -208,14 +208,14 @@ namespace BuildMaster
 					if( m_bBuildDebug && m_bBuildRelease )
 					{
 						strBuild = "Debug";
-						strMsg = "Building " + strType + " " + strBuild; 
+						strMsg = "Building " + strProject + " " + strBuild; 
 						Event.Send(Event.ID.VisualStudio, strMsg);
 						if( !m_bIsFakeModeOn )
 						{
 							sln.SolutionBuild.BuildProject(strBuild, aryBuildOrder[i].ToString(), true);
 						}
 						strBuild = "Release";
-						strMsg = "Building " + strType + " " + strBuild; 
+						strMsg = "Building " + strProject + " " + strBuild; 
 						Event.Send(Event.ID.VisualStudio, strMsg);
 						if( !m_bIsFakeModeOn )
 						{
@@ -228,12 +228,12 @@ namespace BuildMaster
 					if( sln.SolutionBuild.LastBuildInfo > 0 )
 					{
 						m_nErrorCount = m_nErrorCount + 1;
-						strMsg = "      --> " + strType + " " + strBuild + " FAILED.";
+						strMsg = "      --> " + strProject + " " + strBuild + " FAILED.";
 					}
 					else
 					{
 						m_nSuccessCount = m_nSuccessCount + 1;
-						strMsg = "      --> " + strType + " " + strBuild + " SUCCESS.";
+						strMsg = "      --> " + strProject + " " + strBuild + " SUCCESS.";
 					}
 					Event.Send(Event.ID.VisualStudio, strMsg);
 				}
