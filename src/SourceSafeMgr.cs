@@ -130,7 +130,7 @@ namespace BuildMaster
 				m_bIsFakeModeOn = value;
 			}
 		}
-		static public void GetLatest2()
+		static public void GetLatestWithSSExe()
 		{
 			// Any exception ends the loop: the remaining projects are skipped and "Done" is not
 			// sent.

@@ -105,7 +105,7 @@ namespace BuildMaster.Tests
 		}
 
 		[Fact]
-		public void GetLatest2HasSSGetEachProjectIntoTheCurrentFolder()
+		public void GetLatestWithSSExeHasSSGetEachProjectIntoTheCurrentFolder()
 		{
 			string strCurrent = TestSupport.UseDatabase();
 			LoadProjects("WebMail");
@@ -113,7 +113,7 @@ namespace BuildMaster.Tests
 			Environment.CurrentDirectory = strCurrent;
 			TestSupport.Events.Clear();
 
-			SourceSafeMgr.GetLatest2();
+			SourceSafeMgr.GetLatestWithSSExe();
 
 			Assert.True(File.Exists(strCurrent + "a.cs"));
 			Assert.True(File.Exists(strCurrent + "Sub/b.cs"));

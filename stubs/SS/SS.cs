@@ -1,7 +1,7 @@
-// Stand-in for the SourceSafe command-line client (SS.EXE), for what BuildMaster's GetLatest2 asks
-// of it: "Get <spec> ... [-R]". It works through the SourceSafe6Lib stand-in on the database in
-// the folder named by SSDIR (the folder of srcsafe.ini) and puts the files in the current folder;
-// -R takes the subprojects too.
+// Stand-in for the SourceSafe command-line client (SS.EXE), for what BuildMaster's
+// GetLatestWithSSExe asks of it: "Get <spec> ... [-R]". It works through the SourceSafe6Lib
+// stand-in on the database in the folder named by SSDIR (the folder of srcsafe.ini) and puts the
+// files in the current folder; -R takes the subprojects too.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
