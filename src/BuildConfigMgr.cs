@@ -554,7 +554,6 @@ namespace BuildMaster
 					}
 				}
 			}
-			xmNode = m_xmlDoc.DocumentElement.SelectSingleNode("Email/Recipients/Recipient");
 		}
 
 		/// <summary>
